@@ -11,6 +11,7 @@ using LANNOLOR.Amelia.ProjectNodeData.Interface;
 using LANNOLOR.Amelia.ProjectNodeData.ProjectCommon;
 using LANNOLOR.Amelia.ProjectNodeData.SetupCommon;
 using LANNOLOR.Amelia.SharedComponents.Forms;
+using LANNOLOR.Amelia.Tools.ReportingUI;
 using LANNOLOR.Amelia.Tools.SubmodelManager;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using Microsoft.Practices.ObjectBuilder;

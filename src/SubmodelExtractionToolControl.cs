@@ -20,6 +20,7 @@ using LANNOLOR.Amelia.ProjectNodeData.SetupCommon;
 using LANNOLOR.Amelia.ResultView.Interface;
 using LANNOLOR.Amelia.SharedComponents.Forms;
 using LANNOLOR.Amelia.SharedComponents.UserControls;
+using LANNOLOR.Amelia.Tools.ReportingUI;
 using LANNOLOR.Amelia.Tools.SubmodelManager;
 using LANNOLOR.Amelia.Tools.SubmodelManagerUI.Properties;
 using LANNOLOR.ResultPresenter.ResultDataService.Interface;

@@ -18,16 +18,13 @@ using DevExpress.XtraSplashScreen;
 using DevExpress.XtraTab;
 using LANNOLOR.Amelia.DataModule.Interface;
 using LANNOLOR.Amelia.DataModule.Interface.Services;
+using LANNOLOR.Amelia.DataModule.Services.DataSource;
 using LANNOLOR.Amelia.ProjectLoaderPFS.Interface.Service;
 using LANNOLOR.Amelia.ProjectNodeData.Interface;
 using LANNOLOR.Amelia.ProjectNodeData.SetupCommon;
 using LANNOLOR.Amelia.SharedComponents.UserControls;
-using LANNOLOR.Amelia.Tools.Reporting.Interface.Model;
-using LANNOLOR.Amelia.Tools.Reporting.Interface.Presenter;
-using LANNOLOR.Amelia.Tools.Reporting.Interface.Service;
 using LANNOLOR.Amelia.Tools.ReportingEngine;
 using LANNOLOR.Amelia.Tools.ReportingUI;
-using LANNOLOR.Amelia.Tools.ReportingUI.ToolsMenu;
 using LANNOLOR.Amelia.Tools.SubmodelManager;
 using LANNOLOR.Amelia.Tools.SubmodelManagerUI.Properties;
 
