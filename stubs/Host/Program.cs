@@ -25,6 +25,12 @@ namespace Host
         [STAThread]
         public static int Main(string[] args)
         {
+            if (args.Length == 2 && args[0] == "--example")
+            {
+                Example.Create(args[1]);
+                Console.WriteLine("Host.exe {0} --layer {1} --result {2}", Example.Project(args[1]), Example.Layer(args[1]), Example.Result(args[1]));
+                return 0;
+            }
             string projectFile = null;
             var layers = new List<string>();
             var results = new List<string>();
@@ -43,6 +49,24 @@ namespace Host
                 return Usage();
 
             Application.EnableVisualStyles();
+            var rootWorkItem = CreateRootWorkItem(projectFile, layers, results);
+            var log = (LogService) rootWorkItem.Services.Get<ILogService>();
+            var mainForm = rootWorkItem.Items.AddNew<MainForm>();
+            log.View = mainForm.LogBox;
+            rootWorkItem.Workspaces.Add(new DockManagerWorkspace(mainForm), SubmodelManagerModule.DockWorkspaceName);
+            mainForm.Module = rootWorkItem.Items.AddNew<SubmodelManagerModule>();
+            mainForm.Module.Load();
+            Application.Run(mainForm);
+            rootWorkItem.Services.Get<IDataTableContainer>().DataSource.CloseDatabase();
+            return 0;
+        }
+
+        /// <summary>
+        /// The root work item with the host's services: the project database opened in a data
+        /// table container, the map layers, the opened result files, the log and the undo buffer.
+        /// </summary>
+        public static WorkItem CreateRootWorkItem(string projectFile, IEnumerable<string> layers, IEnumerable<string> results)
+        {
             var rootWorkItem = new WorkItem();
             var log = new LogService();
             rootWorkItem.Services.Add<ILogService>(log);
@@ -55,29 +79,23 @@ namespace Host
             rootWorkItem.Services.Add<IAmlUndoRedoManager>(new AmlUndoRedoManager());
 
             var mapLayers = new MapViewLayers();
-            layers.ForEach(mapLayers.AddLayer);
+            foreach (var layer in layers)
+                mapLayers.AddLayer(layer);
             rootWorkItem.Services.Add<IMapViewLayers>(mapLayers);
             rootWorkItem.Services.Add<IMapViewAccessor>(new MapViewAccessor(log));
 
             var resultManager = new ResultManagerService();
-            results.ForEach(resultManager.Open);
+            foreach (var result in results)
+                resultManager.Open(result);
             rootWorkItem.Services.Add<IResultManagerService>(resultManager);
-
-            var mainForm = rootWorkItem.Items.AddNew<MainForm>();
-            log.View = mainForm.LogBox;
-            rootWorkItem.Workspaces.Add(new DockManagerWorkspace(mainForm), SubmodelManagerModule.DockWorkspaceName);
-            mainForm.Module = rootWorkItem.Items.AddNew<SubmodelManagerModule>();
-            mainForm.Module.Load();
             log.AddToView("Project database " + project.DBFilePath, System.Diagnostics.TraceEventType.Information);
-
-            Application.Run(mainForm);
-            dataTables.DataSource.CloseDatabase();
-            return 0;
+            return rootWorkItem;
         }
 
         private static int Usage()
         {
             Console.Error.WriteLine("usage: Host.exe <project.sqlite> [--layer <polygons.shp>]... [--result <file.res1d>]...");
+            Console.Error.WriteLine("       Host.exe --example <folder>   (writes a sample project, polygon layer and result file)");
             return 1;
         }
     }
