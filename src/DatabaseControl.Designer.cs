@@ -51,7 +51,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             this.comboBoxEditType.Name = "comboBoxEditType";
             this.comboBoxEditType.Properties.Items.AddRange(new object[] { "SQLite", "SQL Server" });
             this.comboBoxEditType.Properties.TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.DisableTextEditor;
-            this.comboBoxEditType.Size = new System.Drawing.Size(320, 20);
+            this.comboBoxEditType.Size = new System.Drawing.Size(164, 20);
             this.comboBoxEditType.TabIndex = 0;
             this.comboBoxEditType.SelectedIndexChanged += new System.EventHandler(this.ComboBoxEditType_SelectedIndexChanged);
             //
@@ -71,7 +71,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             this.panelServer.Controls.Add(this.simpleButtonTest);
             this.panelServer.Location = new System.Drawing.Point(0, 40);
             this.panelServer.Name = "panelServer";
-            this.panelServer.Size = new System.Drawing.Size(456, 166);
+            this.panelServer.Size = new System.Drawing.Size(300, 166);
             this.panelServer.TabIndex = 1;
             //
             // labelServer
@@ -85,7 +85,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             this.textEditServer.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.textEditServer.Location = new System.Drawing.Point(120, 3);
             this.textEditServer.Name = "textEditServer";
-            this.textEditServer.Size = new System.Drawing.Size(320, 20);
+            this.textEditServer.Size = new System.Drawing.Size(164, 20);
             this.textEditServer.TabIndex = 0;
             this.textEditServer.EditValueChanged += new System.EventHandler(this.Field_EditValueChanged);
             //
@@ -100,7 +100,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             this.textEditPort.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.textEditPort.Location = new System.Drawing.Point(120, 29);
             this.textEditPort.Name = "textEditPort";
-            this.textEditPort.Size = new System.Drawing.Size(320, 20);
+            this.textEditPort.Size = new System.Drawing.Size(164, 20);
             this.textEditPort.TabIndex = 1;
             this.textEditPort.EditValueChanged += new System.EventHandler(this.Field_EditValueChanged);
             //
@@ -115,7 +115,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             this.textEditUser.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.textEditUser.Location = new System.Drawing.Point(120, 55);
             this.textEditUser.Name = "textEditUser";
-            this.textEditUser.Size = new System.Drawing.Size(320, 20);
+            this.textEditUser.Size = new System.Drawing.Size(164, 20);
             this.textEditUser.TabIndex = 2;
             this.textEditUser.EditValueChanged += new System.EventHandler(this.Field_EditValueChanged);
             //
@@ -130,7 +130,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             this.textEditPassword.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.textEditPassword.Location = new System.Drawing.Point(120, 81);
             this.textEditPassword.Name = "textEditPassword";
-            this.textEditPassword.Size = new System.Drawing.Size(320, 20);
+            this.textEditPassword.Size = new System.Drawing.Size(164, 20);
             this.textEditPassword.TabIndex = 3;
             this.textEditPassword.EditValueChanged += new System.EventHandler(this.Field_EditValueChanged);
             //
@@ -145,7 +145,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             this.textEditDatabase.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.textEditDatabase.Location = new System.Drawing.Point(120, 107);
             this.textEditDatabase.Name = "textEditDatabase";
-            this.textEditDatabase.Size = new System.Drawing.Size(320, 20);
+            this.textEditDatabase.Size = new System.Drawing.Size(164, 20);
             this.textEditDatabase.TabIndex = 4;
             this.textEditDatabase.EditValueChanged += new System.EventHandler(this.Field_EditValueChanged);
             this.textEditPassword.Properties.UseSystemPasswordChar = true;
@@ -166,7 +166,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             this.panelFile.Controls.Add(this.buttonEditFile);
             this.panelFile.Location = new System.Drawing.Point(0, 40);
             this.panelFile.Name = "panelFile";
-            this.panelFile.Size = new System.Drawing.Size(456, 40);
+            this.panelFile.Size = new System.Drawing.Size(300, 40);
             this.panelFile.TabIndex = 2;
             //
             // labelFile
@@ -183,7 +183,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             this.buttonEditFile.Properties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
             new DevExpress.XtraEditors.Controls.EditorButton()});
             this.buttonEditFile.Properties.ButtonClick += new DevExpress.XtraEditors.Controls.ButtonPressedEventHandler(this.ButtonEditFile_ButtonClick);
-            this.buttonEditFile.Size = new System.Drawing.Size(320, 20);
+            this.buttonEditFile.Size = new System.Drawing.Size(164, 20);
             this.buttonEditFile.TabIndex = 0;
             this.buttonEditFile.EditValueChanged += new System.EventHandler(this.Field_EditValueChanged);
             //
@@ -196,7 +196,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             this.Controls.Add(this.comboBoxEditType);
             this.Controls.Add(this.labelType);
             this.Name = "DatabaseControl";
-            this.Size = new System.Drawing.Size(456, 210);
+            this.Size = new System.Drawing.Size(300, 210);
             this.panelServer.ResumeLayout(false);
             this.panelFile.ResumeLayout(false);
             this.ResumeLayout(false);

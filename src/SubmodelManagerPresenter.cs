@@ -666,6 +666,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             engine.Configuration.ModelSummary.Enabled = false;
             engine.Configuration.UseStyle = true;
             engine.Configuration.StyleFileName = Predefinitions.DefaultStyle;
+            engine.Configuration.ReportingStatusTables.Clear();
             engine.Configuration.DynamicTables.Clear();
 
             var table = new DataTable("Sources");

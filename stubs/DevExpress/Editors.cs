@@ -307,7 +307,7 @@ namespace DevExpress.XtraEditors
         {
             ClosePopup();
             var content = CreatePopupContent();
-            var host = new ToolStripControlHost(content) { AutoSize = false, Margin = Padding.Empty, Padding = Padding.Empty, Size = content.Size };
+            var host = new ToolStripControlHost(content) { AutoSize = false, Margin = Padding.Empty, Padding = Padding.Empty, Font = content.Font, Size = content.Size };
             _popup = new ToolStripDropDown { Padding = Padding.Empty };
             _popup.Items.Add(host);
             _popup.Show(this, new Point(0, Height));
@@ -318,8 +318,8 @@ namespace DevExpress.XtraEditors
             if (_popup == null) return;
             var popup = _popup;
             _popup = null;
+            // Closed only: Mono's message loop may still reach a drop-down that was just closed.
             popup.Close();
-            popup.Dispose();
         }
 
         /// <summary>The list shown in the popup; choosing in it sets EditValue via Choose.</summary>
@@ -385,7 +385,7 @@ namespace DevExpress.XtraEditors
 
         protected override Control CreatePopupContent()
         {
-            var list = new ListBox { IntegralHeight = false, BorderStyle = BorderStyle.FixedSingle };
+            var list = new ListBox { IntegralHeight = false, BorderStyle = BorderStyle.FixedSingle, Font = Font };
             list.Items.AddRange(Properties.Items.ToArray());
             list.SelectedIndex = SelectedIndex;
             list.Size = new Size(Width, Math.Max(1, Math.Min(Properties.Items.Count, 10)) * list.ItemHeight + 4);
@@ -417,7 +417,7 @@ namespace DevExpress.XtraEditors
 
         protected override Control CreatePopupContent()
         {
-            var list = new ListView { View = View.Details, FullRowSelect = true, MultiSelect = false, HideSelection = false, HeaderStyle = ColumnHeaderStyle.Nonclickable };
+            var list = new ListView { Font = Font, View = View.Details, FullRowSelect = true, MultiSelect = false, HideSelection = false, HeaderStyle = ColumnHeaderStyle.Nonclickable };
             var rows = Properties.Rows;
             var columns = Properties.Columns.Where(c => c.Visible).ToList();
             if (columns.Count == 0 && rows != null)
