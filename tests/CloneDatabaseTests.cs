@@ -13,6 +13,7 @@ using LANNOLOR.Amelia.ProjectNodeData.SetupCommon;
 using LANNOLOR.Amelia.Tools.SubmodelManagerUI;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using Xunit;
+using static Tests.HostFixture;
 
 namespace Tests
 {
@@ -25,8 +26,6 @@ namespace Tests
             public void OnStatus(object sender, StatusInfoEventArgs e) => Messages.Add(e.Message);
         }
 
-        private static T Field<T>(object o, string name) =>
-            (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 
         private static CloneDatabaseForm ShowForm(HostFixture host)
         {

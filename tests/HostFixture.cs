@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using Host;
 using LANNOLOR.Amelia.DataModule.Interface.Services;
+using LANNOLOR.Amelia.ProjectNodeData.Interface;
+using LANNOLOR.Amelia.ProjectNodeData.SetupCommon;
 using Microsoft.Practices.CompositeUI;
 using Xunit;
 
@@ -39,6 +42,12 @@ namespace Tests
         public List<string> Messages => XtraMessageBox.Shown;
 
         public string PathOf(string fileName) => Path.Combine(Folder, fileName);
+
+        public static ProjectModuleSelectionData Sqlite(string path) => new ProjectModuleSelectionData { DBType = DBTypes.SQLITE, DBFilePath = path };
+
+        /// <summary>A private field of the plug-in's views, as the designer names it.</summary>
+        public static T Field<T>(object owner, string name) =>
+            (T) owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 
         public void Dispose()
         {

@@ -14,6 +14,7 @@ using LANNOLOR.Amelia.SharedComponents.UserControls;
 using LANNOLOR.Amelia.Tools.SubmodelManager;
 using LANNOLOR.Amelia.Tools.SubmodelManagerUI;
 using Xunit;
+using static Tests.HostFixture;
 using Candidate = LANNOLOR.Amelia.Tools.SubmodelManager.SubmodelManagerHelper.BoundaryRemoveCandidates;
 
 namespace Tests
@@ -52,8 +53,6 @@ namespace Tests
             Assert.False(p.MergeDatabases(out var error), error);
             return p.MergeTarget;
         }
-
-        public static ProjectModuleSelectionData Sqlite(string path) => new ProjectModuleSelectionData { DBType = DBTypes.SQLITE, DBFilePath = path };
 
         public static ProjectModuleSelectionData Data(IDataSource dataSource) => DatasourceHelper.AsProjectModuleSelectionData(dataSource);
 
@@ -136,9 +135,9 @@ namespace Tests
                 void Source(int row, string path)
                 {
                     sources.FocusedRowHandle = row;
-                    Part<DatabaseControl>("databaseControlSource").ProjectData = Submodels.Sqlite(path);
+                    Part<DatabaseControl>("databaseControlSource").ProjectData = Sqlite(path);
                 }
-                var merged = Submodels.Sqlite(host.PathOf("merged.sqlite"));
+                var merged = Sqlite(host.PathOf("merged.sqlite"));
                 var target = Part<DatabaseControl>("databaseControlTarget");
                 target.ProjectData = merged;
 
@@ -153,7 +152,7 @@ namespace Tests
                 TabControlDX.TabPageState BoundaryPage() => Part<TabControlDX>("tabControl1").GetTabPageState(Part<DevExpress.XtraTab.XtraTabPage>("tabPageBoundaryConditions"));
 
                 var unwritable = host.PathOf("no-such-folder/merged.sqlite");
-                target.ProjectData = Submodels.Sqlite(unwritable);
+                target.ProjectData = Sqlite(unwritable);
                 createMerge.PerformClick();
                 Application.DoEvents();
                 Assert.Contains(unwritable, Assert.Single(host.Messages));

@@ -19,6 +19,7 @@ using LANNOLOR.Amelia.Tools.SubmodelManagerUI;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using Microsoft.Practices.CompositeUI.Utility;
 using Xunit;
+using static Tests.HostFixture;
 
 namespace Tests
 {
@@ -48,8 +49,6 @@ namespace Tests
             _host.Dispose();
         }
 
-        private static T Field<T>(object o, string name) =>
-            (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 
         private List<object> Layers => Field<ComboBoxEdit>(_extract, "comboBoxEditLayer").Properties.Items.ToList();
 

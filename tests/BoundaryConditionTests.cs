@@ -1,0 +1,104 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using Host;
+using LANNOLOR.Amelia.DataModule.Interface.Services;
+using LANNOLOR.Amelia.DataModule.Services.DataTables;
+using LANNOLOR.Amelia.Tools.SubmodelManagerUI;
+using LANNOLOR.ResultPresenter.ResultDataService.Interface;
+using LANNOLOR.Services.TimeSeries;
+using Xunit;
+using static Tests.HostFixture;
+
+namespace Tests
+{
+    public sealed class BoundaryConditionTests : IDisposable
+    {
+        private readonly HostFixture _host = new HostFixture();
+
+        public void Dispose() => Extract.Close(_host);
+
+        private static string Boundary(string database, string muid)
+        {
+            var b = (msm_BBoundary) Extract.Table(database, "msm_BBoundary").Get(muid, false);
+            return string.Join(" ", b.TypeNo, b.GroupNo, b.NodeID, b.TimeseriesName, b.DataTypeName, Path.GetFileName(b.TSConnection));
+        }
+
+        private static string Series(string file) =>
+            string.Join(" | ", TsFile.Read(file).Select(s => s.Key + " " + s.Value.Type + " " + string.Join(" ", s.Value.Values) + " at " + s.Value.Times.Count));
+
+        [Fact]
+        public void GenerateBoundaryConditionsWritesTheCutSeriesAndAddsBoundariesPointingAtThem()
+        {
+            var presenter = _host.RootWorkItem.Items.AddNew<SubmodelManagerPresenter>();
+            var inside = Extract.Clip(_host, presenter, "in.sqlite", true);
+            var outside = Extract.Clip(_host, presenter, "out.sqlite", false);
+            presenter.BoundaryConditions.Res1DInputFileName = Example.Result(_host.Folder);
+
+            presenter.GenerateBoundaryConditions(inside.Target, inside.Cuts[0], inside.Cuts[1], inside.Cuts[2], _host.PathOf("in.dfs0"));
+            presenter.GenerateBoundaryConditions(outside.Target, outside.Cuts[0], outside.Cuts[1], outside.Cuts[2], _host.PathOf("out.dfs0"));
+
+            Assert.Equal("WL_N4 WL 6 6.5 7 at 3", Series(_host.PathOf("in.dfs0")));
+            Assert.Equal("Q_L4 Q 0.4 0.8 1.2 at 3 | Q_L3 Q 0.3 0.6 0.9 at 3", Series(_host.PathOf("out.dfs0")));
+            Assert.Equal("B1 Sub_N4", Extract.Rows(_host.PathOf("in.sqlite"), "msm_BBoundary"));
+            Assert.Equal("12 3 N4 WL_N4 " + TsFile.GetDataTypeName(TsType.WL) + " in.dfs0", Boundary(_host.PathOf("in.sqlite"), "Sub_N4"));
+            Assert.Equal("Sub_N4", Extract.Rows(_host.PathOf("out.sqlite"), "msm_BBoundary"));
+            Assert.Equal("9 2 N4 Q_L4 " + TsFile.GetDataTypeName(TsType.Q) + " out.dfs0", Boundary(_host.PathOf("out.sqlite"), "Sub_N4"));
+            Assert.False(presenter.SplitIssuesExist);
+        }
+
+        [Fact]
+        public void TheOpenedResultFileIsChosenFromTheListAndARunWithSplitIssuesAsksForTheReport()
+        {
+            _host.RootWorkItem.Services.Get<IDataTableContainer>()["msm_BBoundary"].Insert(new msm_BBoundary { MUID = "B4", TypeNo = 9, GroupNo = 2, NodeID = "N4" });
+            File.Copy(Example.Result(_host.Folder), _host.PathOf("result.txt"));
+            ((ResultManagerService) _host.RootWorkItem.Services.Get<IResultManagerService>()).Open(_host.PathOf("result.txt"));
+            var status = Extract.Status(_host);
+            var extract = Extract.Open(_host);
+            Extract.Click(extract, "tsbCreate");
+            // A save dialog picks the time-series files; its handler stores the names here.
+            extract.Presenter.BoundaryConditions.Dfs0ResultFileName1 = _host.PathOf("in.dfs0");
+            extract.Presenter.BoundaryConditions.Dfs0ResultFileName2 = _host.PathOf("out.dfs0");
+            var resultFile = Field<ComboBoxEdit>(extract, "comboBoxEditRes1DInputFile");
+
+            resultFile.PerformClick(0);
+            Assert.Equal(new[] { Example.Result(_host.Folder) }, resultFile.Properties.Items.Cast<object>().Select(i => i.ToString()));
+            resultFile.SelectedItem = resultFile.Properties.Items[0];
+            _host.Answer = DialogResult.No;
+            Extract.Click(extract, "tsbGenerateBoundaryConditions");
+
+            Assert.Equal(Example.Result(_host.Folder), extract.Presenter.BoundaryConditions.Res1DInputFileName);
+            Assert.Equal("WL_N4", string.Join(" ", TsFile.Read(_host.PathOf("in.dfs0")).Keys));
+            Assert.Equal("Q_L4 Q_L3", string.Join(" ", TsFile.Read(_host.PathOf("out.dfs0")).Keys));
+            Assert.Equal("12 3 N4 WL_N4 " + TsFile.GetDataTypeName(TsType.WL) + " in.dfs0", Boundary(_host.PathOf("in.sqlite"), "Sub_N4"));
+            Assert.Equal("9 2 N4 Q_L4 " + TsFile.GetDataTypeName(TsType.Q) + " out.dfs0", Boundary(_host.PathOf("out.sqlite"), "Sub_N4"));
+            Assert.Matches(@"^Boundary conditions generated in \d+(\.\d+)? seconds\.$", status.Last());
+            Assert.Equal("B4", Assert.Single(extract.Presenter.SplitIssues).Muid);
+            Assert.Equal("Issues were found while the boundary conditions were set. Do you want to create a report?", Assert.Single(_host.Messages));
+        }
+
+        [Fact]
+        public void AResultFileWithoutACutNodeIsRejectedWithTheMissingNodesAndCleared()
+        {
+            var partial = _host.PathOf("partial.res1d");
+            File.WriteAllLines(partial, File.ReadAllLines(Example.Result(_host.Folder)).Where(line => !line.StartsWith("NODE;N4;")));
+            ((ResultManagerService) _host.RootWorkItem.Services.Get<IResultManagerService>()).Open(partial);
+            var extract = Extract.Open(_host);
+            Extract.Click(extract, "tsbCreate");
+            var resultFile = Field<ComboBoxEdit>(extract, "comboBoxEditRes1DInputFile");
+
+            resultFile.PerformClick(0);
+            resultFile.SelectedItem = resultFile.Properties.Items.Cast<object>().Single(i => i.ToString() == partial);
+            Application.DoEvents();
+
+            var warning = Assert.Single(_host.Messages);
+            Assert.StartsWith("Nodes missing in the result file: N4", warning);
+            Assert.EndsWith("\n\nThe result file does not fit the clipped submodels and has been cleared.", warning);
+            Assert.DoesNotContain("Links missing", warning);
+            Assert.Equal("", extract.Presenter.BoundaryConditions.Res1DInputFileName);
+            Assert.Equal("", resultFile.EditValue);
+        }
+    }
+}
