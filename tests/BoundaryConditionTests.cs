@@ -26,8 +26,7 @@ namespace Tests
             return string.Join(" ", b.TypeNo, b.GroupNo, b.NodeID, b.TimeseriesName, b.DataTypeName, Path.GetFileName(b.TSConnection));
         }
 
-        private static string Series(string file) =>
-            string.Join(" | ", TsFile.Read(file).Select(s => s.Key + " " + s.Value.Type + " " + string.Join(" ", s.Value.Values) + " at " + s.Value.Times.Count));
+        private static string Series(string file) => string.Join(" | ", File.ReadAllLines(file));
 
         [Fact]
         public void GenerateBoundaryConditionsWritesTheCutSeriesAndAddsBoundariesPointingAtThem()
@@ -40,12 +39,12 @@ namespace Tests
             presenter.GenerateBoundaryConditions(inside.Target, inside.Cuts[0], inside.Cuts[1], inside.Cuts[2], _host.PathOf("in.dfs0"));
             presenter.GenerateBoundaryConditions(outside.Target, outside.Cuts[0], outside.Cuts[1], outside.Cuts[2], _host.PathOf("out.dfs0"));
 
-            Assert.Equal("WL_N4 WL 6 6.5 7 at 3", Series(_host.PathOf("in.dfs0")));
-            Assert.Equal("Q_L4 Q 0.4 0.8 1.2 at 3 | Q_L3 Q 0.3 0.6 0.9 at 3", Series(_host.PathOf("out.dfs0")));
+            Assert.Equal("Time;WL_N4 | Type;Water Level | 2026-01-01T00:00:00;6 | 2026-01-01T01:00:00;6.5 | 2026-01-01T02:00:00;7", Series(_host.PathOf("in.dfs0")));
+            Assert.Equal("Time;Q_L4;Q_L3 | Type;Discharge;Discharge | 2026-01-01T00:00:00;0.4;0.3 | 2026-01-01T01:00:00;0.8;0.6 | 2026-01-01T02:00:00;1.2;0.9", Series(_host.PathOf("out.dfs0")));
             Assert.Equal("B1 Sub_N4", Extract.Rows(_host.PathOf("in.sqlite"), "msm_BBoundary"));
-            Assert.Equal("12 3 N4 WL_N4 " + TsFile.GetDataTypeName(TsType.WL) + " in.dfs0", Boundary(_host.PathOf("in.sqlite"), "Sub_N4"));
+            Assert.Equal("12 3 N4 WL_N4 Water Level in.dfs0", Boundary(_host.PathOf("in.sqlite"), "Sub_N4"));
             Assert.Equal("Sub_N4", Extract.Rows(_host.PathOf("out.sqlite"), "msm_BBoundary"));
-            Assert.Equal("9 2 N4 Q_L4 " + TsFile.GetDataTypeName(TsType.Q) + " out.dfs0", Boundary(_host.PathOf("out.sqlite"), "Sub_N4"));
+            Assert.Equal("9 2 N4 Q_L4 Discharge out.dfs0", Boundary(_host.PathOf("out.sqlite"), "Sub_N4"));
             Assert.False(presenter.SplitIssuesExist);
         }
 
@@ -70,10 +69,10 @@ namespace Tests
             Extract.Click(extract, "tsbGenerateBoundaryConditions");
 
             Assert.Equal(Example.Result(_host.Folder), extract.Presenter.BoundaryConditions.Res1DInputFileName);
-            Assert.Equal("WL_N4", string.Join(" ", TsFile.Read(_host.PathOf("in.dfs0")).Keys));
-            Assert.Equal("Q_L4 Q_L3", string.Join(" ", TsFile.Read(_host.PathOf("out.dfs0")).Keys));
-            Assert.Equal("12 3 N4 WL_N4 " + TsFile.GetDataTypeName(TsType.WL) + " in.dfs0", Boundary(_host.PathOf("in.sqlite"), "Sub_N4"));
-            Assert.Equal("9 2 N4 Q_L4 " + TsFile.GetDataTypeName(TsType.Q) + " out.dfs0", Boundary(_host.PathOf("out.sqlite"), "Sub_N4"));
+            Assert.StartsWith("Time;WL_N4 |", Series(_host.PathOf("in.dfs0")));
+            Assert.StartsWith("Time;Q_L4;Q_L3 |", Series(_host.PathOf("out.dfs0")));
+            Assert.Equal("12 3 N4 WL_N4 Water Level in.dfs0", Boundary(_host.PathOf("in.sqlite"), "Sub_N4"));
+            Assert.Equal("9 2 N4 Q_L4 Discharge out.dfs0", Boundary(_host.PathOf("out.sqlite"), "Sub_N4"));
             Assert.Matches(@"^Boundary conditions generated in \d+(\.\d+)? seconds\.$", status.Last());
             Assert.Equal("B4", Assert.Single(extract.Presenter.SplitIssues).Muid);
             Assert.Equal("Issues were found while the boundary conditions were set. Do you want to create a report?", Assert.Single(_host.Messages));

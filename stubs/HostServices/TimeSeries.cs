@@ -134,78 +134,6 @@ namespace LANNOLOR.Services.TimeSeries
             }
         }
 
-        public static Dictionary<string, TsData> Read(string path)
-        {
-            var items = new List<KeyValuePair<string, TsData>>();
-            int lineNumber = 0;
-            int headerLines = 0;
-            foreach (string raw in File.ReadLines(path))
-            {
-                lineNumber++;
-                string line = raw.Trim();
-                if (line.Length == 0 || line.StartsWith("#", StringComparison.Ordinal))
-                {
-                    continue;
-                }
-                string[] fields = line.Split(';').Select(f => f.Trim()).ToArray();
-                if (headerLines == 0)
-                {
-                    if (fields[0] != "Time")
-                    {
-                        throw Error(path, lineNumber, "expected the header line 'Time;...'");
-                    }
-                    foreach (string name in fields.Skip(1))
-                    {
-                        if (name.Length == 0 || items.Any(i => i.Key == name))
-                        {
-                            throw Error(path, lineNumber, "empty or repeated item name '" + name + "'");
-                        }
-                        items.Add(new KeyValuePair<string, TsData>(name, new TsData()));
-                    }
-                }
-                else if (fields.Length != items.Count + 1)
-                {
-                    throw Error(path, lineNumber, "expected " + (items.Count + 1) + " field(s)");
-                }
-                else if (headerLines == 1)
-                {
-                    if (fields[0] != "Type")
-                    {
-                        throw Error(path, lineNumber, "expected the line 'Type;...'");
-                    }
-                    for (int i = 0; i < items.Count; i++)
-                    {
-                        try
-                        {
-                            items[i].Value.Type = GetDataType(fields[i + 1]);
-                        }
-                        catch (ArgumentException e)
-                        {
-                            throw Error(path, lineNumber, e.Message);
-                        }
-                    }
-                }
-                else
-                {
-                    DateTime time = ParseTime(fields[0], path, lineNumber);
-                    for (int i = 0; i < items.Count; i++)
-                    {
-                        if (fields[i + 1].Length > 0)
-                        {
-                            items[i].Value.Times.Add(time);
-                            items[i].Value.Values.Add(ParseValue(fields[i + 1], path, lineNumber));
-                        }
-                    }
-                }
-                headerLines++;
-            }
-            if (headerLines < 2)
-            {
-                throw new FormatException(path + ": the 'Time' and 'Type' header lines are missing");
-            }
-            return items.ToDictionary(i => i.Key, i => i.Value);
-        }
-
         public static string GetDataTypeName(TsType type)
         {
             switch (type)
@@ -217,18 +145,6 @@ namespace LANNOLOR.Services.TimeSeries
                 default:
                     throw new ArgumentOutOfRangeException(nameof(type));
             }
-        }
-
-        public static TsType GetDataType(string dataTypeName)
-        {
-            foreach (TsType type in new[] { TsType.Q, TsType.WL })
-            {
-                if (string.Equals(GetDataTypeName(type), dataTypeName, StringComparison.OrdinalIgnoreCase))
-                {
-                    return type;
-                }
-            }
-            throw new ArgumentException("Unknown data type name '" + dataTypeName + "'.", nameof(dataTypeName));
         }
 
         internal static DateTime ParseTime(string text, string path, int lineNumber)

@@ -39,7 +39,7 @@ namespace LANNOLOR.Amelia.SharedComponents.UserControls
         }
 
         /// <summary>The page's caption without the state marker.</summary>
-        public string GetTabPageCaption(XtraTabPage page)
+        private string GetTabPageCaption(XtraTabPage page)
         {
             string caption;
             return _captions.TryGetValue(page, out caption) && page.Text == Marker(_states[page]) + caption ? caption : page.Text;
