@@ -55,8 +55,6 @@ namespace DevExpress.XtraSplashScreen
 
         public static SplashScreenManager Default { get; private set; }
 
-        /// <summary>The wait form now shown.</summary>
-
         public static void ShowForm(Control owner, Type formType, bool useFadeIn, bool useFadeOut)
         {
             CloseForm(false);
