@@ -19,13 +19,6 @@ namespace Tests
 {
     public class CloneDatabaseTests
     {
-        private sealed class StatusBar
-        {
-            public readonly List<string> Messages = new List<string>();
-
-            public void OnStatus(object sender, StatusInfoEventArgs e) => Messages.Add(e.Message);
-        }
-
 
         private static CloneDatabaseForm ShowForm(HostFixture host)
         {
@@ -55,8 +48,7 @@ namespace Tests
             {
                 var log = new TextBox { Multiline = true };
                 ((LogService)host.RootWorkItem.Services.Get<ILogService>()).View = log;
-                var status = new StatusBar();
-                host.RootWorkItem.EventTopics["StatusUpdate"].AddSubscription(status, nameof(StatusBar.OnStatus), host.RootWorkItem, ThreadOption.Publisher);
+                var status = Extract.Status(host);
                 var undo = (AmlUndoRedoManager)host.RootWorkItem.Services.Get<IAmlUndoRedoManager>();
                 undo.Record("moved N1");
                 host.RootWorkItem.Services.Get<IProjectFileOperations>().ProjectRootNodeData.GlobalOptions.ShowWarningOnScenarioChange = false;
@@ -68,8 +60,8 @@ namespace Tests
                 Assert.Equal(new[] { "N1", "N2", "N3", "N4", "N5" }, Rows(target, "msm_Node"));
                 Assert.Equal(new[] { "L1", "L2", "L3", "L4" }, Rows(target, "msm_Link"));
                 Assert.Equal(new[] { "B1" }, Rows(target, "msm_BBoundary"));
-                Assert.Matches(@"^Database copied in [\d.,]+ seconds\.$", Assert.Single(status.Messages));
-                Assert.Contains(status.Messages[0], log.Text);
+                Assert.Matches(@"^Database copied in [\d.,]+ seconds\.$", Assert.Single(status));
+                Assert.Contains(status[0], log.Text);
                 Assert.Equal(0, undo.UndoCount);
                 Assert.Empty(host.Messages);
                 Assert.True(form.IsDisposed);
