@@ -156,6 +156,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
                     // The checkbox preference is saved before the answer is read, so "do not show
                     // again" sticks even when the user answers No.
                     options.ShowWarningOnScenarioChange = !dialog.CheckboxIsChecked;
+                    dialog.Dispose();
 
                     if (dialogResult == DialogResult.No)
                         return;
@@ -221,7 +222,15 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
 
                     case DBTypes.SQLITE:
                         // A SQLite clone goes to the target file path.
-                        dataContainer.DataSource.CloneDatabase(target.DBFilePath);
+                        try
+                        {
+                            dataContainer.DataSource.CloneDatabase(target.DBFilePath);
+                        }
+                        catch (Exception ex)
+                        {
+                            BeginInvoke((MethodInvoker) (() => XtraMessageBox.Show(this, ex.Message, Resources.CloneDatabaseTitle, MessageBoxButtons.OK, MessageBoxIcon.Error)));
+                            errorOccured = true;
+                        }
                         break;
                 }
             }

@@ -32,10 +32,16 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
         public void CopyDatabase(BaseDataSource source, BaseDataSource target)
         {
             // The target is opened only for the length of the copy and is closed again right after
-            // it.
+            // it, also when the copy fails.
             target.OpenDatabase();
-            DataModule.Services.DataSource.CopyDatabase.Copy(source, target, Progress);
-            target.CloseDatabase();
+            try
+            {
+                DataModule.Services.DataSource.CopyDatabase.Copy(source, target, Progress);
+            }
+            finally
+            {
+                target.CloseDatabase();
+            }
 
             // Forces a full collection and waits for finalizers, so objects left over from the
             // copy are finalized before this method returns.

@@ -17,6 +17,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
 
         private void InitializeComponent()
         {
+            this.components = new System.ComponentModel.Container();
             LANNOLOR.Amelia.ProjectNodeData.SetupCommon.ProjectModuleSelectionData projectModuleSelectionData1 = new LANNOLOR.Amelia.ProjectNodeData.SetupCommon.ProjectModuleSelectionData();
             LANNOLOR.Amelia.ProjectNodeData.SetupCommon.ProjectModuleSelectionData projectModuleSelectionData2 = new LANNOLOR.Amelia.ProjectNodeData.SetupCommon.ProjectModuleSelectionData();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SubmodelExtractionToolControl));
@@ -54,7 +55,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             this.comboBoxEditRes1DInputFile = new DevExpress.XtraEditors.ComboBoxEdit();
             this.labelControl3 = new DevExpress.XtraEditors.LabelControl();
             this.buttonEditTimeSeriesFile1 = new DevExpress.XtraEditors.ButtonEdit();
-            this.imageCollection1 = new DevExpress.Utils.ImageCollection();
+            this.imageCollection1 = new DevExpress.Utils.ImageCollection(this.components);
             ((System.ComponentModel.ISupportInitialize)(this.tabControl)).BeginInit();
             this.tabControl.SuspendLayout();
             this.tabPageSubmodelDatabase1.SuspendLayout();

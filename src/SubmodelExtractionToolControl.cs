@@ -543,7 +543,8 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             _presenter.LogService.AddToView(message, TraceEventType.Information);
             tsbReport0.Enabled = true;
             // Boundary conditions are validated only after a clip, because they depend on the node
-            // and edge lists it produced.
+            // and edge lists it produced; a result file chosen before is checked against them again.
+            ValidateRes1DInputFile();
             ValidateBoundaryConditons();
             tabControl.SelectedTabPage = tabPageBoundaryConditions;
         }

@@ -100,7 +100,8 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
     {
       //validate databsource
       bool valDsResult = DatasourceHelper.Validate(target1, out error, false);
-      bool valCrResult = DatasourceHelper.Validate(target2, out error, false);
+      string crError;
+      bool valCrResult = DatasourceHelper.Validate(target2, out crError, false);
       if (valDsResult)
       {
         if (valCrResult)
@@ -114,8 +115,9 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
           }
           return valDsResult;
         }
+        error = crError;
       }
-      return true;
+      return false;
     }
 
     public bool ValidateReflection(ProjectModuleSelectionData target1, ProjectModuleSelectionData target2, out string error)

@@ -83,9 +83,9 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
                         || layer.GetShapeFileType() == ShapeFileType.PolygonM
                         || layer.GetShapeFileType() == ShapeFileType.PolygonZ)
                     {
-                        layer.Close();
                         PolygonBackgroundLayerList.Add(fileName, name);
                     }
+                    layer.Close();
                 }
             }
         }
@@ -297,8 +297,8 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             downstreamNodes = downstreamNodes.Except(originalDownstreamNodes).ToList();
             var nodeMuidsForResult = container["msm_Node"].GetMUIDs();
             // For each deleted link whose to-node survived, that link and node are also reported
-            // as an upstream cut. This applies even when EndNodes did not return them. Entries are
-            // added only once.
+            // as an upstream cut, and a surviving from-node as a downstream cut. This applies even
+            // when EndNodes did not return them. Entries are added only once.
             foreach (var muid in toAndFromNodeForDeletedPipes.Keys)
             {
                 if (nodeMuidsForResult.Contains(toAndFromNodeForDeletedPipes[muid].Item2))
@@ -309,10 +309,10 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
                         upstreamNodes.Add(toAndFromNodeForDeletedPipes[muid].Item2);
                 }
 
-                if (nodeMuidsForResult.Contains(toAndFromNodeForDeletedPipes[muid].Item2) 
-                    && !downstreamNodes.Contains(toAndFromNodeForDeletedPipes[muid].Item2)
-                    && !upstreamNodes.Contains(toAndFromNodeForDeletedPipes[muid].Item2))
-                    downstreamNodes.Add(toAndFromNodeForDeletedPipes[muid].Item2);
+                if (nodeMuidsForResult.Contains(toAndFromNodeForDeletedPipes[muid].Item1) 
+                    && !downstreamNodes.Contains(toAndFromNodeForDeletedPipes[muid].Item1)
+                    && !upstreamNodes.Contains(toAndFromNodeForDeletedPipes[muid].Item1))
+                    downstreamNodes.Add(toAndFromNodeForDeletedPipes[muid].Item1);
             }
 
 
@@ -528,13 +528,14 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             Stopwatch totalTime = new Stopwatch();
             totalTime.Start();
             MergeIssues.Clear();
+            IDataSource target = null, sourceDataSource = null;
 
             try
             {
                 // The new target takes its SRID from the first source, so MergeSources must hold
                 // at least one entry. Sources with another SRID are copied without any conversion.
                 var srid = DatasourceHelper.AsDataSource(MergeSources[0]).SRID;
-                IDataSource target = DatasourceHelper.CreateDatabase(MergeTarget, srid, out error);
+                target = DatasourceHelper.CreateDatabase(MergeTarget, srid, out error);
                 if (!string.IsNullOrEmpty(error))
                 {
                     totalTime.Stop();
@@ -547,7 +548,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
                 targetDataTables.SetActiveModel(DataTables.ActiveModel);
                 foreach (var source in MergeSources)
                 {
-                    var sourceDataTables = new DataTableContainer { DataSource = DatasourceHelper.AsDataSource(source) };
+                    var sourceDataTables = new DataTableContainer { DataSource = sourceDataSource = DatasourceHelper.AsDataSource(source) };
                     sourceDataTables.DataSource.OpenDatabase();
                     sourceDataTables.SetActiveModel(DataTables.ActiveModel);
 
@@ -637,6 +638,8 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             {
                 fail = true;
                 error = ex.Message;
+                sourceDataSource?.CloseDatabase();
+                target?.CloseDatabase();
             }
 
 
@@ -735,10 +738,10 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             var reportView = WorkItem.RootWorkItem.Services.Get<IReportingView>() ??
                              WorkItem.RootWorkItem.Services.AddNew<ReportingView, IReportingView>();
 
-            reportView.ShowDialog();
             reportView.ShowNavigationPanel = false;
             reportView.TemplateEditing = false;
             reportView.ReportFileName = outFilename;
+            reportView.ShowDialog();
         }
 
         /// <summary>
@@ -861,10 +864,10 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             var reportView = WorkItem.RootWorkItem.Services.Get<IReportingView>() ??
                              WorkItem.RootWorkItem.Services.AddNew<ReportingView, IReportingView>();
 
-            reportView.ShowDialog();
             reportView.ShowNavigationPanel = false;
             reportView.TemplateEditing = false;
             reportView.ReportFileName = outFilename;
+            reportView.ShowDialog();
         }
 
         #endregion

@@ -78,19 +78,33 @@ namespace Tests
             Assert.Equal("Issues were found while the boundary conditions were set. Do you want to create a report?", Assert.Single(_host.Messages));
         }
 
+        /// <summary>The example's result file without the line that starts with <paramref name="dropped"/>, opened in the host.</summary>
+        private string PartialResult(string dropped)
+        {
+            var partial = _host.PathOf("partial.res1d");
+            File.WriteAllLines(partial, File.ReadAllLines(Example.Result(_host.Folder)).Where(line => !line.StartsWith(dropped)));
+            ((ResultManagerService) _host.RootWorkItem.Services.Get<IResultManagerService>()).Open(partial);
+            return partial;
+        }
+
+        /// <summary>Chooses the file from the list of opened result files.</summary>
+        private static ComboBoxEdit ChooseResult(SubmodelExtractionToolControl extract, string file)
+        {
+            var resultFile = Field<ComboBoxEdit>(extract, "comboBoxEditRes1DInputFile");
+            resultFile.PerformClick(0);
+            resultFile.SelectedItem = resultFile.Properties.Items.Cast<object>().Single(i => i.ToString() == file);
+            Application.DoEvents();
+            return resultFile;
+        }
+
         [Fact]
         public void AResultFileWithoutACutNodeIsRejectedWithTheMissingNodesAndCleared()
         {
-            var partial = _host.PathOf("partial.res1d");
-            File.WriteAllLines(partial, File.ReadAllLines(Example.Result(_host.Folder)).Where(line => !line.StartsWith("NODE;N4;")));
-            ((ResultManagerService) _host.RootWorkItem.Services.Get<IResultManagerService>()).Open(partial);
+            var partial = PartialResult("NODE;N4;");
             var extract = Extract.Open(_host);
             Extract.Click(extract, "tsbCreate");
-            var resultFile = Field<ComboBoxEdit>(extract, "comboBoxEditRes1DInputFile");
 
-            resultFile.PerformClick(0);
-            resultFile.SelectedItem = resultFile.Properties.Items.Cast<object>().Single(i => i.ToString() == partial);
-            Application.DoEvents();
+            var resultFile = ChooseResult(extract, partial);
 
             var warning = Assert.Single(_host.Messages);
             Assert.StartsWith("Nodes missing in the result file: N4", warning);
@@ -98,6 +112,25 @@ namespace Tests
             Assert.DoesNotContain("Links missing", warning);
             Assert.Equal("", extract.Presenter.BoundaryConditions.Res1DInputFileName);
             Assert.Equal("", resultFile.EditValue);
+        }
+
+        [Fact]
+        public void AResultFileChosenBeforeIsCheckedAgainstTheCutsOfTheNextCreate()
+        {
+            var partial = PartialResult("LINK;L3;");
+            var extract = Extract.Open(_host);
+            var database2 = Field<CheckEdit>(extract, "checkEditDatabase2");
+            database2.Checked = false;
+            Extract.Click(extract, "tsbCreate");
+            ChooseResult(extract, partial);
+            Assert.Empty(_host.Messages);
+
+            database2.Checked = true;
+            Extract.Click(extract, "tsbCreate");
+
+            Assert.Contains(_host.Messages, m => m.StartsWith("Links missing in the result file: L3"));
+            Assert.Equal("", extract.Presenter.BoundaryConditions.Res1DInputFileName);
+            Assert.False(Field<ToolStripButton>(extract, "tsbGenerateBoundaryConditions").Enabled);
         }
     }
 }

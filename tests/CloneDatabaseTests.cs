@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
+using DevExpress.XtraSplashScreen;
 using LANNOLOR.Amelia.DataModule.Services.DataSource;
 using LANNOLOR.Amelia.DataModule.Services.DataTables;
 using LANNOLOR.Amelia.Infrastructure.Interface;
@@ -77,10 +78,13 @@ namespace Tests
 
                 ClickOk(form, new ProjectModuleSelectionData { DBType = DBTypes.SQLITE, DBFilePath = "" });
                 ClickOk(form, new ProjectModuleSelectionData { DBType = DBTypes.SQLITE, DBFilePath = host.PathOf("project.sqlite") });
+                ClickOk(form, new ProjectModuleSelectionData { DBType = DBTypes.SQLITE, DBFilePath = host.PathOf("no-folder/clone.sqlite") });
 
-                Assert.Equal(2, host.Messages.Count);
+                Assert.Equal(3, host.Messages.Count);
                 Assert.Equal("The SQLite database file path is empty.", host.Messages[0]);
                 Assert.StartsWith("The source and the target are the same database", host.Messages[1]);
+                Assert.Contains("no-folder", host.Messages[2]);
+                Assert.Null(SplashScreenManager.Default);
                 Assert.True(form.Visible);
                 form.Close();
             }

@@ -17,6 +17,8 @@ using LANNOLOR.Amelia.ProjectNodeData.SetupCommon;
 using LANNOLOR.Amelia.SharedComponents.UserControls;
 using LANNOLOR.Amelia.Tools.SubmodelManagerUI;
 using Microsoft.Practices.CompositeUI.EventBroker;
+using NetTopologySuite.Geometries;
+using NetTopologySuite.IO;
 using Xunit;
 using static Tests.HostFixture;
 
@@ -108,6 +110,21 @@ namespace Tests
             var outside = _host.PathOf("out.sqlite");
             Assert.Equal("L4 L3|N4|", outsideCuts);
             Assert.Equal("N4 N5|L4|C1|||S2|", string.Join("|", new[] { "msm_Node", "msm_Link", "msm_Catchment", "msm_LoadPoint", "m_Station", "m_Selection", "msm_BBoundary" }.Select(t => Extract.Rows(outside, t))));
+        }
+
+        [Fact]
+        public void AKeptNodeThatLosesOneOfItsOutletsIsADownstreamCut()
+        {
+            // L5 runs from N4 to N6 inside the first polygon, so N4 keeps an outlet when L4 is cut off.
+            var project = _host.RootWorkItem.Services.Get<IDataTableContainer>();
+            var wkb = new WKBWriter();
+            project["msm_Node"].Insert(new msm_Node { MUID = "N6", TypeNo = 1, GeometryWKB = wkb.Write(new Point(200, 100)) });
+            project["msm_Link"].Insert(new msm_Link { MUID = "L5", _FromNodeID = "N4", _ToNodeID = "N6", GeometryWKB = wkb.Write(new LineString(new[] { new Coordinate(300, 0), new Coordinate(200, 100) })) });
+            var presenter = _host.RootWorkItem.Items.AddNew<SubmodelManagerPresenter>();
+
+            var cuts = Extract.Clip(_host, presenter, "in.sqlite", true).Cuts;
+
+            Assert.Equal("||N4", string.Join("|", cuts.Select(c => string.Join(" ", c))));
         }
 
         [Fact]

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Host;
 using LANNOLOR.Amelia.ProjectNodeData.Interface;
 using LANNOLOR.Amelia.Tools.Reporting.Interface;
+using LANNOLOR.Amelia.Tools.ReportingUI;
 using Xunit;
 
 namespace Tests
@@ -14,6 +15,21 @@ namespace Tests
     public sealed class ReportTests : IDisposable
     {
         private readonly HostFixture host = new HostFixture();
+        private string shownReport;
+
+        public ReportTests()
+        {
+            // The report dialog is modal: the file it shows is read as it opens, then it is closed.
+            var view = (ReportingView) host.RootWorkItem.Services.AddNew<ReportingView, IReportingView>();
+            view.VisibleChanged += (s, e) =>
+            {
+                if (view.Visible)
+                {
+                    shownReport = view.ReportFileName;
+                    view.BeginInvoke((MethodInvoker) view.Close);
+                }
+            };
+        }
 
         public void Dispose()
         {
@@ -56,7 +72,7 @@ namespace Tests
             Assert.DoesNotContain("Polygon layer", merge);
         }
 
-        private string Report() => File.ReadAllText(host.RootWorkItem.Services.Get<IReportingView>(true).ReportFileName);
+        private string Report() => File.ReadAllText(shownReport);
 
         private static string Row(params object[] cells) =>
             "<tr>" + string.Concat(cells.Select(c => "<td>" + WebUtility.HtmlEncode(Convert.ToString(c, CultureInfo.InvariantCulture)) + "</td>")) + "</tr>";

@@ -8,6 +8,7 @@ using LANNOLOR.Amelia.DataModule.Services.DataTables;
 using LANNOLOR.Amelia.ProjectNodeData.Interface;
 using LANNOLOR.Amelia.ProjectNodeData.SetupCommon;
 using LANNOLOR.Amelia.Tools.SubmodelManager;
+using LANNOLOR.Amelia.Tools.SubmodelManagerUI;
 using Xunit;
 using static Tests.HostFixture;
 
@@ -166,6 +167,11 @@ namespace Tests
             Assert.True(SubmodelManagerHelper.ValidateReflection(server, new ProjectModuleSelectionData { DBType = DBTypes.SQLITE, DBFilePath = "srv/m1" }, out error));
             Assert.Equal(file, SubmodelManagerHelper.GetDatabaseName(Sqlite(file)));
             Assert.Equal("srv/m1", SubmodelManagerHelper.GetDatabaseName(server));
+            using (var view = new SubmodelManagerForm())
+            {
+                Assert.False(view.Validate(Sqlite(""), Sqlite(file), out error));
+                Assert.Equal("The SQLite database file path is empty.", error);
+            }
         }
     }
 }

@@ -50,28 +50,10 @@ namespace LANNOLOR.Amelia.Tools.ReportingUI
             }
         }
 
-        /// <summary>Shows the window without blocking; the caller sets ReportFileName afterwards.</summary>
+        /// <summary>Shows the window as a modal dialog: the caller goes on when it is closed.</summary>
         public new void ShowDialog()
         {
-            if (Visible)
-            {
-                Activate();
-            }
-            else
-            {
-                Show();
-            }
-        }
-
-        protected override void OnFormClosing(FormClosingEventArgs e)
-        {
-            // The view is kept as a service and shown again for the next report, so closing only hides it.
-            if (e.CloseReason == CloseReason.UserClosing)
-            {
-                e.Cancel = true;
-                Hide();
-            }
-            base.OnFormClosing(e);
+            base.ShowDialog();
         }
 
         /// <summary>One line per heading or table row, table cells separated by tabs.</summary>
