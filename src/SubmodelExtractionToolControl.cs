@@ -545,11 +545,11 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             // Boundary conditions are validated only after a clip, because they depend on the node
             // and edge lists it produced; a result file chosen before is checked against them again.
             ValidateRes1DInputFile();
-            ValidateBoundaryConditons();
+            ValidateBoundaryConditions();
             tabControl.SelectedTabPage = tabPageBoundaryConditions;
         }
 
-        private void ValidateBoundaryConditons()
+        private void ValidateBoundaryConditions()
         {
             // Valid needs a result file that passed the node and link check, plus an output
             // time-series file for each submodel being created.
@@ -592,7 +592,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
                     }
                     break;
             }
-            ValidateBoundaryConditons();
+            ValidateBoundaryConditions();
         }
 
         /// <summary>
@@ -668,7 +668,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             comboBoxEditRes1DInputFile.ToolTip = selected;
 	        _presenter.BoundaryConditions.Res1DInputFileName = selected;
             ValidateRes1DInputFile();
-            ValidateBoundaryConditons();
+            ValidateBoundaryConditions();
         }
 
         private void buttonEditTimeSeriesFile1_Buttons_ButtonClick(object sender, ButtonPressedEventArgs e)
@@ -693,7 +693,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
 	                _presenter.BoundaryConditions.Dfs0ResultFileName1 = fileName;
 				}
                 ((ButtonEdit) sender).ToolTip = ((ButtonEdit) sender).EditValue.ToString();
-                ValidateBoundaryConditons();
+                ValidateBoundaryConditions();
             }
         }
 
@@ -716,7 +716,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
                     _presenter.BoundaryConditions.Dfs0ResultFileName2 = fileName;
                 }
                 ((ButtonEdit)sender).ToolTip = ((ButtonEdit)sender).EditValue.ToString();
-                ValidateBoundaryConditons();
+                ValidateBoundaryConditions();
             }
         }
 
@@ -753,7 +753,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             comboBoxEditRes1DInputFile.Enabled = setup;
             buttonEditTimeSeriesFile1.Enabled = setup && _presenter.CreateDatabase1;
             buttonEditTimeSeriesFile2.Enabled = setup && _presenter.CreateDatabase2;
-            ValidateBoundaryConditons();
+            ValidateBoundaryConditions();
         }
 
         private void lookUpEditPolygon_CustomDisplayText(object sender, CustomDisplayTextEventArgs e)

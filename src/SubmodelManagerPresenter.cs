@@ -874,7 +874,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
 
         #endregion
 
-        #region public nethid
+        #region internal methods
 
         /// <summary>
         /// This returns null when the given type is not a DockManagerSmartPartInfo. Otherwise it

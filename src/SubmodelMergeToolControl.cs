@@ -531,7 +531,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
 
             // Boundary candidates are loaded only after a merge has completed. The boundary tab is
             // enabled at the same time.
-            gridControl2.DataSource = SubmodelManagerHelper.GetBoundaryCandidateses(target, _presenter.DataTables);
+            gridControl2.DataSource = SubmodelManagerHelper.GetBoundaryCandidates(target, _presenter.DataTables);
             tabControl1.SetTabPageState(tabPageBoundaryConditions, TabControlDX.TabPageState.Normal);
         }
 
@@ -554,7 +554,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
         {
             var target = (ProjectModuleSelectionData)databaseControlTarget.ProjectData;
 
-            gridControl2.DataSource = SubmodelManagerHelper.GetBoundaryCandidateses(target, _presenter.DataTables);
+            gridControl2.DataSource = SubmodelManagerHelper.GetBoundaryCandidates(target, _presenter.DataTables);
         }
 
         private void ToolStripButtonBCSelectAll_Click(object sender, EventArgs e)

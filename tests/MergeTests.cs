@@ -214,7 +214,7 @@ namespace Tests
         public void BoundaryCandidatesOnAnEndOfTheNetworkAreNotPresetForRemoval()
         {
             var p = Submodels.Split(host);
-            string Listed(IDataSource database) => string.Join(" ", SubmodelManagerHelper.GetBoundaryCandidateses(Submodels.Data(database), p.DataTables)
+            string Listed(IDataSource database) => string.Join(" ", SubmodelManagerHelper.GetBoundaryCandidates(Submodels.Data(database), p.DataTables)
                 .Select(c => c.Muid + ":" + c.Type + ":" + c.Remove));
 
             Assert.Equal("Sub_N4:WaterLevel:False", Listed(p.TargetDatabase1));

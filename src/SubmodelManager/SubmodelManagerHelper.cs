@@ -305,7 +305,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManager
         /// The boundary conditions a split made (MUID Sub_&lt;node&gt;) in the merged database,
         /// preset for removal where their node is no longer an end of the merged network.
         /// </summary>
-        public static List<BoundaryRemoveCandidates> GetBoundaryCandidateses(ProjectModuleSelectionData target, IDataTableContainer dataTables)
+        public static List<BoundaryRemoveCandidates> GetBoundaryCandidates(ProjectModuleSelectionData target, IDataTableContainer dataTables)
         {
             var container = new DataTableContainer { DataSource = DatasourceHelper.AsDataSource(target) };
             container.DataSource.OpenDatabase();
