@@ -192,20 +192,17 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
 
         public bool ValidateSelfReflection(ProjectModuleSelectionData source, ProjectModuleSelectionData target, out string error)
         {
-            bool valid = DatasourceHelper.ValidateSelfReflection(source, target, out error);
-            return valid;
+            return DatasourceHelper.ValidateSelfReflection(source, target, out error);
         }
 
         public bool ValidateReflection(ProjectModuleSelectionData target1, ProjectModuleSelectionData target2, out string error)
         {
-            bool valid = SubmodelManagerHelper.ValidateReflection(target1, target2, out error);
-            return valid;
+            return SubmodelManagerHelper.ValidateReflection(target1, target2, out error);
         }
 
         public IDataSource CreateDatabase(ProjectModuleSelectionData target, int srid, out string error)
         {
-            var ds = DatasourceHelper.CreateDatabase(target, srid, out error);
-            return ds;
+            return DatasourceHelper.CreateDatabase(target, srid, out error);
         }
 
         public void CopyDatabase(BaseDataSource source, BaseDataSource target)
@@ -234,11 +231,11 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             }
             else
             {
-                _validDatabase1 = Validate(databaseControl1.ProjectData as ProjectModuleSelectionData, out error);
+                _validDatabase1 = Validate(databaseControl1.ProjectData, out error);
                 // With both databases enabled, the two targets are also checked against each
                 // other, so the same destination cannot be used for both submodels.
                 if (_validDatabase1 && Presenter.CreateDatabase1 && Presenter.CreateDatabase2)
-                    _validDatabase1 = Validate(databaseControl1.ProjectData as ProjectModuleSelectionData, databaseControl2.ProjectData as ProjectModuleSelectionData, out error);
+                    _validDatabase1 = Validate(databaseControl1.ProjectData, databaseControl2.ProjectData, out error);
             }
             tabControl.SetTabPageState(tabPageSubmodelDatabase1, _validDatabase1 ? TabControlDX.TabPageState.Ok : TabControlDX.TabPageState.Information);
             labelError1.Text = _validDatabase1 ? string.Empty : error;
@@ -259,9 +256,9 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             }
             else
             {
-                _validDatabase2 = Validate(databaseControl2.ProjectData as ProjectModuleSelectionData, out error);
+                _validDatabase2 = Validate(databaseControl2.ProjectData, out error);
                 if (_validDatabase2 && Presenter.CreateDatabase1 && Presenter.CreateDatabase2)
-                    _validDatabase2 = Validate(databaseControl2.ProjectData as ProjectModuleSelectionData, databaseControl1.ProjectData as ProjectModuleSelectionData, out error);
+                    _validDatabase2 = Validate(databaseControl2.ProjectData, databaseControl1.ProjectData, out error);
             }
             tabControl.SetTabPageState(tabPageSubmodelDatabase2, _validDatabase2 ? TabControlDX.TabPageState.Ok : TabControlDX.TabPageState.Information);
             labelError2.Text = _validDatabase2 ? string.Empty : error;
@@ -321,12 +318,12 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             if (width < lookUpEditPolygon.Properties.BestFit())
             {
                 var currentWidth = 0;
-                foreach (LookUpColumnInfo loop in lookUpEditPolygon.Properties.Columns)
+                foreach (LookUpColumnInfo column in lookUpEditPolygon.Properties.Columns)
                 {
-                    if (currentWidth + loop.Width < width)
-                        currentWidth += loop.Width;
+                    if (currentWidth + column.Width < width)
+                        currentWidth += column.Width;
                     else
-                        loop.Visible = false;
+                        column.Visible = false;
                 } 
                 lookUpEditPolygon.Properties.PopupFormWidth = currentWidth;
             }
@@ -369,7 +366,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             _presenter.BoundaryConditions.Executed = false;
 
             // Validate database 1
-            var target1 = databaseControl1.ProjectData as ProjectModuleSelectionData;
+            var target1 = databaseControl1.ProjectData;
             if (target1 == null)
                 return;
             string error;
@@ -400,7 +397,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
                 }
             }
             // Validate database 2
-            var target2 = databaseControl2.ProjectData as ProjectModuleSelectionData;
+            var target2 = databaseControl2.ProjectData;
             if (target2 == null)
                 return;
 	        // If check, test connection and ask to overwrite...
@@ -674,11 +671,11 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
         private void buttonEditTimeSeriesFile1_Buttons_ButtonClick(object sender, ButtonPressedEventArgs e)
         {
             // A save dialog is used because this file is written by the generation step, not read.
-            using (var openDialog = new SaveFileDialog())
+            using (var saveDialog = new SaveFileDialog())
             {
-                openDialog.Filter = Resources.FileFilterDfs0;
-                if (openDialog.ShowDialog() != DialogResult.OK) return;
-                var fileName = openDialog.FileName;
+                saveDialog.Filter = Resources.FileFilterDfs0;
+                if (saveDialog.ShowDialog() != DialogResult.OK) return;
+                var fileName = saveDialog.FileName;
                 // Both submodels must write to different time-series files; the match ignores
                 // case, as Windows paths do. On a clash this file name is cleared.
                 if (String.Equals(fileName, _presenter.BoundaryConditions.Dfs0ResultFileName2, StringComparison.OrdinalIgnoreCase))
@@ -699,11 +696,11 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
 
         private void buttonEditTimeSeriesFile2_Buttons_ButtonClick(object sender, ButtonPressedEventArgs e)
         {
-            using (var openDialog = new SaveFileDialog())
+            using (var saveDialog = new SaveFileDialog())
             {
-                openDialog.Filter = Resources.FileFilterDfs0;
-                if (openDialog.ShowDialog() != DialogResult.OK) return;
-                var fileName = openDialog.FileName;
+                saveDialog.Filter = Resources.FileFilterDfs0;
+                if (saveDialog.ShowDialog() != DialogResult.OK) return;
+                var fileName = saveDialog.FileName;
                 if (string.Equals(fileName, _presenter.BoundaryConditions.Dfs0ResultFileName1, StringComparison.OrdinalIgnoreCase))
                 {
                     BeginInvoke((MethodInvoker)(() => XtraMessageBox.Show(this, Resources.SubmodelManagerDfs0DifferentName, Resources.SubmodelManagerTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning)));

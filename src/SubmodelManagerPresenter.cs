@@ -180,8 +180,8 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
                 var keepMuids = new List<string>();
                 foreach (var poly in polygon.Polygons)
                 {
-                    IPolygon polygon1 = SharedComponents.GeoAPIHelper.GetIPolygonFromWKB(poly.GetWellKnownBinary());
-                    keepMuids.AddRange(table.GetPolygonIntersectingMuids(polygon1));
+                    IPolygon partPolygon = SharedComponents.GeoAPIHelper.GetIPolygonFromWKB(poly.GetWellKnownBinary());
+                    keepMuids.AddRange(table.GetPolygonIntersectingMuids(partPolygon));
                 }
 
                 if (tableName == "msm_Catchment")
@@ -206,7 +206,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
                             // more than half of its own area lies inside. For example, a 10 acre
                             // catchment with 6 acres inside is kept, while one with exactly 5
                             // acres inside is dropped because the test is strictly greater.
-                            if ((overlapArea) > (catchmentArea/2))
+                            if (overlapArea > catchmentArea / 2)
                             {
                                 tmpKeepMuids.Add(muid);
                             }
@@ -238,18 +238,18 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
                 toAndFromNodeForDeletedPipes[linkMuid] = new Tuple<string, string>(linkData._FromNodeID, linkData._ToNodeID);
             }
 
-            var keepLinkMuids = new List<IMUData>();
-            keepLinkMuids.AddRange(SubmodelManagerHelper.KeepNodes(container, "msm_Link",removedMuids ));
-            keepLinkMuids.AddRange(SubmodelManagerHelper.KeepNodes(container, "msm_Pump", removedMuids));
-            keepLinkMuids.AddRange(SubmodelManagerHelper.KeepNodes(container, "msm_Weir", removedMuids));
-            keepLinkMuids.AddRange(SubmodelManagerHelper.KeepNodes(container, "msm_Valve", removedMuids));
-            keepLinkMuids.AddRange(SubmodelManagerHelper.KeepNodes(container, "msm_Orifice", removedMuids));
-            keepLinkMuids.AddRange(SubmodelManagerHelper.KeepNodes(container, "msm_CurbInlet", removedMuids));
+            var keepNodeMuids = new List<IMUData>();
+            keepNodeMuids.AddRange(SubmodelManagerHelper.KeepNodes(container, "msm_Link",removedMuids ));
+            keepNodeMuids.AddRange(SubmodelManagerHelper.KeepNodes(container, "msm_Pump", removedMuids));
+            keepNodeMuids.AddRange(SubmodelManagerHelper.KeepNodes(container, "msm_Weir", removedMuids));
+            keepNodeMuids.AddRange(SubmodelManagerHelper.KeepNodes(container, "msm_Valve", removedMuids));
+            keepNodeMuids.AddRange(SubmodelManagerHelper.KeepNodes(container, "msm_Orifice", removedMuids));
+            keepNodeMuids.AddRange(SubmodelManagerHelper.KeepNodes(container, "msm_CurbInlet", removedMuids));
 
             // Several link-like tables can name the same node, so duplicates are dropped by MUID,
             // keeping the first. Otherwise the later insert into msm_Node would see the same node
             // more than once.
-            var keepLinkNodes = keepLinkMuids.GroupBy(customer => customer.MUID)
+            var keepLinkNodes = keepNodeMuids.GroupBy(node => node.MUID)
                         .Select(group => group.First())
                         .ToList();
 
@@ -352,7 +352,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
                 var item = (msm_BBoundary)container["msm_BBoundary"].Get(bctMuid, false);
                 // Type 9 boundaries sitting on a new downstream node are deleted. That node
                 // receives a water-level boundary instead in GenerateBoundaryConditions.
-                if (item.TypeNo == 9 && (downstreamNodes.Contains(item.NodeID)))
+                if (item.TypeNo == (int)MSMUBoundaryTypeEnum.HydDependent && downstreamNodes.Contains(item.NodeID))
                 {
                     container["msm_BBoundary"].Delete(item);
                 }
@@ -360,13 +360,13 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             var ownertable = (IMSMNodeTable)container["msm_Node"];
             foreach (string downstreamNode in downstreamNodes)
             {
-                var item = ((msm_Node)((IMUTable)ownertable).Get(downstreamNode, false)).TypeNo;
+                var typeNo = ((msm_Node)((IMUTable)ownertable).Get(downstreamNode, false)).TypeNo;
 
                 // Only plain network nodes at the new downstream ends are turned into boundary
                 // nodes. Nodes of any other type keep their type.
-                if (item == ((int)MSMUNodeTypeEnum.Network))
+                if (typeNo == (int)MSMUNodeTypeEnum.Network)
                 {
-                    ((IMUTable)ownertable).SetValue(downstreamNode, "TypeNo", ((int)MSMUNodeTypeEnum.BC));
+                    ((IMUTable)ownertable).SetValue(downstreamNode, "TypeNo", (int)MSMUNodeTypeEnum.BC);
 
                 }
             }
@@ -443,14 +443,14 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
                 if (((IMUTable)boundaryTable).IsMUIDExist(name)) //BCT
                     ((IMUTable)boundaryTable).MultiDeleteByCommand(new List<string> { name }, null, true, false);
 
-                string fromNode = String.Empty;
+                string firstLink = String.Empty;
                 // The inflow series is named after the first link that starts at the cut node. For
                 // example, node N1 with link L5 leaving it gives Q_L5. When there are several such
                 // links, only the first found is used.
-                var link = container["msm_Link"].GetMUIDs("_FromNodeID", upstreamNode, false, null, false).ToList();
-                if (link.Any())
+                var links = container["msm_Link"].GetMUIDs("_FromNodeID", upstreamNode, false, null, false).ToList();
+                if (links.Any())
                 {
-                    fromNode = link[0];
+                    firstLink = links[0];
                 }
 
                 var item = new msm_BBoundary
@@ -464,14 +464,14 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
                     NodeID = upstreamNode,
                     VariationNo = (int)BoundaryVariationTypeEnum.Time,
                     TSConnection = dfs0Filename,
-                    TimeseriesName = string.Format("Q_{0}", fromNode),
+                    TimeseriesName = string.Format("Q_{0}", firstLink),
                     DataTypeName = SubmodelManagerHelper.GetTsDataTypeName(TsType.Q),
                     Fraction = 1.0
                 };
 
                 // When no link leaves the node, the boundary is still inserted, but without a
                 // connection type or series name, and it is reported as incomplete.
-                if (String.IsNullOrEmpty(fromNode))
+                if (String.IsNullOrEmpty(firstLink))
                 {
                     item.ConnectionTypeNo = null;
                     item.TimeseriesName = String.Empty;
@@ -566,7 +566,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
                                         SourceDatabase = SubmodelManagerHelper.GetDatabaseName(source), 
                                         Table = targetDb.TableName, 
                                         Muid = muid,
-                                        Message = Properties.Resources.SubmodelManagerMergeItemMuidExists
+                                        Message = Resources.SubmodelManagerMergeItemMuidExists
                                     });
                                 continue;
                             }
@@ -614,7 +614,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
                 
                 #endregion
 
-                #region 1-3-1 fix to new boundary
+                #region fix to new boundary
                 List<string> upstreamEdges, upstreamNodes, downstreamNodes;
                 // After merging, nodes that were boundary nodes from an earlier split but are no
                 // longer downstream ends are set back to network nodes. This rejoins the pieces
@@ -622,12 +622,12 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
                 SubmodelManagerHelper.EndNodes(targetDataTables, true, out upstreamEdges, out upstreamNodes, out downstreamNodes);
 
                 var ownertable = (IMSMNodeTable)targetDataTables["msm_Node"];
-                foreach (string downstreamNode in targetDataTables["msm_Node"].GetMUIDs())
+                foreach (string node in targetDataTables["msm_Node"].GetMUIDs())
                 {
-                    var item = ((msm_Node)((IMUTable)ownertable).Get(downstreamNode, false)).TypeNo;
-                    if (item == ((int)MSMUNodeTypeEnum.BC) && !downstreamNodes.Contains(downstreamNode))
+                    var typeNo = ((msm_Node)((IMUTable)ownertable).Get(node, false)).TypeNo;
+                    if (typeNo == (int)MSMUNodeTypeEnum.BC && !downstreamNodes.Contains(node))
                     {
-                        ((IMUTable)ownertable).SetValue(downstreamNode, "TypeNo", ((int)MSMUNodeTypeEnum.Network));
+                        ((IMUTable)ownertable).SetValue(node, "TypeNo", (int)MSMUNodeTypeEnum.Network);
                     }
                 }
                 #endregion
@@ -648,7 +648,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             if (!fail)
             {
                 // Elapsed time is reported in seconds. For example, 12500 ms is shown as 12.5.
-                string statusMessage = string.Format(Properties.Resources.MergeDatabasesStatusPattern, totalTime.ElapsedMilliseconds / 1000.0);
+                string statusMessage = string.Format(Resources.MergeDatabasesStatusPattern, totalTime.ElapsedMilliseconds / 1000.0);
                 WorkItem.EventTopics["StatusUpdate"].Fire(this, new StatusInfoEventArgs(statusMessage, false, TraceEventType.Information, -1, 100), null, PublicationScope.Global);
                 LogService.AddToView(statusMessage, TraceEventType.Information);
             }

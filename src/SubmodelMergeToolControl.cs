@@ -127,16 +127,16 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
         /// </summary>
         public void ResetDatabaseControls()
         {
-            var projectRootNode = _presenter.WorkItem.RootWorkItem.Services.Get<IProjectFileOperations>(true);
+            var projectOperations = _presenter.WorkItem.RootWorkItem.Services.Get<IProjectFileOperations>(true);
 
             // A fresh source starts with the project's database type and port but with no server
             // or credentials. The target starts with the project's full connection and allows a
             // new database to be created.
             databaseControlSource.ProjectData = new ProjectModuleSelectionData
                 {
-                    DBType = projectRootNode.ProjectRootNodeData.ModuleData.DBType,
+                    DBType = projectOperations.ProjectRootNodeData.ModuleData.DBType,
                     ServerName = String.Empty,
-                    Port = projectRootNode.ProjectRootNodeData.ModuleData.Port,
+                    Port = projectOperations.ProjectRootNodeData.ModuleData.Port,
                     UserName = String.Empty,
                     Password = String.Empty,
                     CreateNewDB = false
@@ -144,11 +144,11 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
 
             databaseControlTarget.ProjectData = new ProjectModuleSelectionData
                 {
-                    DBType = projectRootNode.ProjectRootNodeData.ModuleData.DBType,
-                    ServerName = projectRootNode.ProjectRootNodeData.ModuleData.ServerName,
-                    Port = projectRootNode.ProjectRootNodeData.ModuleData.Port,
-                    UserName = projectRootNode.ProjectRootNodeData.ModuleData.UserName,
-                    Password = projectRootNode.ProjectRootNodeData.ModuleData.Password,
+                    DBType = projectOperations.ProjectRootNodeData.ModuleData.DBType,
+                    ServerName = projectOperations.ProjectRootNodeData.ModuleData.ServerName,
+                    Port = projectOperations.ProjectRootNodeData.ModuleData.Port,
+                    UserName = projectOperations.ProjectRootNodeData.ModuleData.UserName,
+                    Password = projectOperations.ProjectRootNodeData.ModuleData.Password,
                     CreateNewDB = true
                 };
         }
@@ -288,7 +288,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
 
             if (hasValue)
             {
-                var targetModule = (ProjectModuleSelectionData)databaseControlTarget.ProjectData;
+                var targetModule = databaseControlTarget.ProjectData;
 
                 // A row turns red when its source clashes with the open project, with the target,
                 // or with another source. These are the same three checks ValidateSources applies
@@ -345,13 +345,13 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
 
             if (e.FocusedRowHandle < 0)
             {
-                var projectRootNode = _presenter.WorkItem.RootWorkItem.Services.Get<IProjectFileOperations>(true);
+                var projectOperations = _presenter.WorkItem.RootWorkItem.Services.Get<IProjectFileOperations>(true);
 
                 databaseControlSource.ProjectData = new ProjectModuleSelectionData
                 {
-                    DBType = projectRootNode.ProjectRootNodeData.ModuleData.DBType,
+                    DBType = projectOperations.ProjectRootNodeData.ModuleData.DBType,
                     ServerName = String.Empty,
-                    Port = projectRootNode.ProjectRootNodeData.ModuleData.Port,
+                    Port = projectOperations.ProjectRootNodeData.ModuleData.Port,
                     UserName = String.Empty,
                     Password = String.Empty,
                     CreateNewDB = false
@@ -371,7 +371,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             // are ignored.
             if (!_sourceList.Any() || gridView1.FocusedRowHandle < 0) return;
 
-            _sourceList[gridView1.GetDataSourceRowIndex(gridView1.FocusedRowHandle)] = (ProjectModuleSelectionData)databaseControlSource.ProjectData;
+            _sourceList[gridView1.GetDataSourceRowIndex(gridView1.FocusedRowHandle)] = databaseControlSource.ProjectData;
             gridView1.RefreshData();
 
             ValidateSources();
@@ -382,15 +382,15 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
 
         private void ToolStripButtonAdd_Click(object sender, EventArgs e)
         {
-            var projectRootNode = _presenter.WorkItem.RootWorkItem.Services.Get<IProjectFileOperations>(true);
+            var projectOperations = _presenter.WorkItem.RootWorkItem.Services.Get<IProjectFileOperations>(true);
 
             var projectData = new ProjectModuleSelectionData
                 {
-                    DBType = projectRootNode.ProjectRootNodeData.ModuleData.DBType,
-                    ServerName = projectRootNode.ProjectRootNodeData.ModuleData.ServerName,
-                    Port = projectRootNode.ProjectRootNodeData.ModuleData.Port,
-                    UserName = projectRootNode.ProjectRootNodeData.ModuleData.UserName,
-                    Password = projectRootNode.ProjectRootNodeData.ModuleData.Password,
+                    DBType = projectOperations.ProjectRootNodeData.ModuleData.DBType,
+                    ServerName = projectOperations.ProjectRootNodeData.ModuleData.ServerName,
+                    Port = projectOperations.ProjectRootNodeData.ModuleData.Port,
+                    UserName = projectOperations.ProjectRootNodeData.ModuleData.UserName,
+                    Password = projectOperations.ProjectRootNodeData.ModuleData.Password,
                     CreateNewDB = false
                 };
 
@@ -435,7 +435,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             // then.
             if (_validSources)
             {
-                var targetModule = (ProjectModuleSelectionData)databaseControlTarget.ProjectData;
+                var targetModule = databaseControlTarget.ProjectData;
 
                 foreach (var module in _sourceList)
                 {
@@ -451,8 +451,8 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
                         break;
                     }
 
-                    foreach (var targetModule2 in _sourceList)
-                        if (module != targetModule2 && DatasourceHelper.Validate(targetModule2, out error, false) && !DatasourceHelper.ValidateSelfReflection(targetModule2, module, out error))
+                    foreach (var otherModule in _sourceList)
+                        if (module != otherModule && DatasourceHelper.Validate(otherModule, out error, false) && !DatasourceHelper.ValidateSelfReflection(otherModule, module, out error))
                         {
                             _validSources = false;
                             break;
@@ -468,7 +468,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
 
         private void ValidateTarget()
         {
-            var targetModule = (ProjectModuleSelectionData)databaseControlTarget.ProjectData;
+            var targetModule = databaseControlTarget.ProjectData;
             string error;
 
             // The target is checked with the existence check off, because it may be a new
@@ -498,7 +498,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
 
         private void TsbCreateMerge_Click(object sender, EventArgs e)
         {
-            var target = (ProjectModuleSelectionData)databaseControlTarget.ProjectData;
+            var target = databaseControlTarget.ProjectData;
             string error;
 
             // If the target already exists, the user must confirm the overwrite. Declining returns
@@ -541,7 +541,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
             // the Remove flags are read.
             gridView2.CloseEditor();
             var candidates = (List<SubmodelManagerHelper.BoundaryRemoveCandidates>)gridView2.DataSource;
-            var target = (ProjectModuleSelectionData)databaseControlTarget.ProjectData;
+            var target = databaseControlTarget.ProjectData;
 
             SubmodelManagerHelper.RemoveBoundariesFromMergedModel(target, candidates.Where(l => l.Remove).Select(l => l.Muid), _presenter.DataTables);
 
@@ -552,7 +552,7 @@ namespace LANNOLOR.Amelia.Tools.SubmodelManagerUI
 
         private void ToolStripButtonBCReset_Click(object sender, EventArgs e)
         {
-            var target = (ProjectModuleSelectionData)databaseControlTarget.ProjectData;
+            var target = databaseControlTarget.ProjectData;
 
             gridControl2.DataSource = SubmodelManagerHelper.GetBoundaryCandidates(target, _presenter.DataTables);
         }
